@@ -54,8 +54,7 @@ public class SuperpositionWArea<TAddress, TEle> : HeartBase<TAddress, TEle, usho
             }
             else
             {
-                int? tmpRemoteIndex = _lastRemoteIndex;
-                if (tmpRemoteIndex != remoteLatestValue.Result)
+                if (_lastRemoteIndex != remoteLatestValue.Result)
                 {
                     _lastRemoteIndex = remoteLatestValue.Result;
                     base.OnRemoteSignalChanged(_lastRemoteIndex.Value);
